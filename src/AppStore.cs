@@ -57,5 +57,6 @@ public class AppStore : MonoBehaviour {
 			strName = "diamond500";
 		else if (msg == "buy3")
 			strName = "diamond6480";
+		InAppStore.Buy (strName);
 	}
 }

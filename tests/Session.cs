@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using System.Text;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One run of the game through the host, in-process. The game and host assemblies load into a
+/// context of their own, so the scripts' static singletons start fresh as in a new process.
+/// </summary>
+public sealed class Session
+{
+	private class Isolated : AssemblyLoadContext
+	{
+		protected override Assembly Load(AssemblyName name)
+		{
+			return name.Name == "Game" || name.Name == "Host"
+				? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"))
+				: null;
+		}
+	}
+
+	private readonly Assembly game;
+	private object host;
+	public readonly string PrefsFile;
+	/// <summary>What the game wrote to standard error: its logs and the sounds it played.</summary>
+	public readonly StringBuilder Log = new StringBuilder();
+	public bool Ended { get; private set; }
+
+	/// <param name="prefsFile">An earlier session's file to start from, else a fresh one.</param>
+	/// <param name="beforeStart">Runs before the scene loads, to set up what the test needs.</param>
+	public Session(string prefsFile = null, string lang = "en_US.UTF-8", Action<Session> beforeStart = null)
+	{
+		PrefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+		Environment.SetEnvironmentVariable("LANG", lang);
+		Isolated context = new Isolated();
+		Assembly hostAssembly = context.LoadFromAssemblyName(new AssemblyName("Host"));
+		game = context.LoadFromAssemblyName(new AssemblyName("Game"));
+		if (beforeStart != null) beforeStart(this);
+		Capture(() => host = Activator.CreateInstance(hostAssembly.GetType("GameHost"), PrefsFile));
+	}
+
+	/// <summary>Runs the commands as typed at the host and returns what it printed.</summary>
+	public string Run(params string[] commands)
+	{
+		return Capture(() =>
+		{
+			foreach (string command in commands)
+				Ended = !(bool)host.GetType().GetMethod("Execute").Invoke(host, new object[] { command });
+		});
+	}
+
+	public string Show(string path = null)
+	{
+		return Run("show " + path);
+	}
+
+	/// <summary>A static field or property of a game type, as dynamic.</summary>
+	public dynamic Static(string type, string member)
+	{
+		Type t = game.GetType(type, true);
+		FieldInfo f = t.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+		return f != null ? f.GetValue(null) : t.GetProperty(member).GetValue(null);
+	}
+
+	public void SetStatic(string type, string member, object value)
+	{
+		game.GetType(type, true).GetField(member).SetValue(null, value);
+	}
+
+	/// <summary>The player's data as the game holds it now.</summary>
+	public dynamic Data { get { return Static("PlayerData", "Instance"); } }
+
+	/// <summary>Calls a game object's method by name, of any visibility.</summary>
+	public object Call(object target, string method, params object[] args)
+	{
+		return target.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+	}
+
+	private string Capture(Action action)
+	{
+		TextWriter oldOut = Console.Out, oldError = Console.Error;
+		StringWriter output = new StringWriter(), error = new StringWriter();
+		Console.SetOut(output);
+		Console.SetError(error);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(oldOut);
+			Console.SetError(oldError);
+			Log.Append(error);
+		}
+		Assert.DoesNotContain("exception:", error.ToString());
+		return output.ToString();
+	}
+}
