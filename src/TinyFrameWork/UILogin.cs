@@ -15,6 +15,7 @@ namespace TinyFrameWork
             windowData.showMode = UIWindowShowMode.HideOther;
             mOkBtn = GameUtility.FindDeepChild(gameObject, "content/OKBtn").gameObject;
             UIEventListener.Get(mOkBtn).onClick = OnClickBtn;
+            UIEventListener.Get(GameUtility.FindDeepChild(gameObject, "content/policy").gameObject).onClick = OnClickBtn;
             mNameLabel = GameUtility.FindDeepChild<UILabel>(gameObject, "content/name/Label");
 
         }

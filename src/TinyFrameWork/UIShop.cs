@@ -104,14 +104,14 @@ namespace TinyFrameWork
                 GameObject goad = GameUtility.FindDeepChild(gameObject,"content/pannel0/ad").gameObject;
                 goad.SetActive(false);
                 // The key is written only on the first visit or again on the same day; the ad
-                // panel is hidden in both branches.
+                // panel shows only on a later day.
                 UnityEngine.PlayerPrefs.SetString("firstshop",str1);
 
 
             }else
             {
                 GameObject goad = GameUtility.FindDeepChild(gameObject,"content/pannel0/ad").gameObject;
-                goad.SetActive(false);
+                goad.SetActive(true);
 
             }
 

@@ -57,6 +57,7 @@ namespace TinyFrameWork
 			{
 				return;
 			}
+			mtimeFlag = flag;
 			
 
 			// Hide every existing item first. Only the keys drawn this time are shown again.
