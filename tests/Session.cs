@@ -43,6 +43,15 @@ public sealed class Session
 		Capture(() => host = Activator.CreateInstance(hostAssembly.GetType("GameHost"), PrefsFile));
 	}
 
+	/// <summary>A new player who has logged in as Ace and finished the tutorial; the menu is open.</summary>
+	public static Session Player(string lang = "en_US.UTF-8", Action<Session> beforeStart = null)
+	{
+		Session s = new Session(null, lang, beforeStart);
+		s.Run("type UILogin/content/name/Label Ace", "click UILogin/content/OKBtn", "wait 2.5",
+			"click UIRank/content/OKBtn", "wait 0.5", "click UIMessageBox/content/centerBtn", "wait 0.5");
+		return s;
+	}
+
 	/// <summary>Runs the commands as typed at the host and returns what it printed.</summary>
 	public string Run(params string[] commands)
 	{
@@ -64,6 +73,51 @@ public sealed class Session
 		Type t = game.GetType(type, true);
 		FieldInfo f = t.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
 		return f != null ? f.GetValue(null) : t.GetProperty(member).GetValue(null);
+	}
+
+	/// <summary>The text of the shown label at the path, else null.</summary>
+	public string Label(string path)
+	{
+		foreach (string line in Show(path).Split('\n'))
+			if (line.StartsWith(path + " = ")) return line.Substring(path.Length + 3).TrimEnd('\r');
+		return null;
+	}
+
+	public string Toast { get { return Label("MainMenu/toastPanel/toast/Label"); } }
+
+	/// <summary>A string from the game's string table, in the session's language.</summary>
+	public string Str(string key)
+	{
+		return (string)CallStatic("TableManager", "GetString", key);
+	}
+
+	public Type Type(string name)
+	{
+		return game.GetType(name, true);
+	}
+
+	public dynamic Instance(string type)
+	{
+		return Static(type, "Instance");
+	}
+
+	public object CallStatic(string type, string method, params object[] args)
+	{
+		Type t = Type(type);
+		MethodInfo m = t.GetMethod(method, Array.ConvertAll(args, a => a.GetType()))
+			?? Array.Find(t.GetMethods(), mi => mi.Name == method && mi.GetParameters().Length == args.Length);
+		return m.Invoke(null, args);
+	}
+
+	/// <summary>A field of a game object, of any visibility.</summary>
+	public object Field(object target, string name)
+	{
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+			if (f != null) return f.GetValue(target);
+		}
+		throw new MissingFieldException(name);
 	}
 
 	public void SetStatic(string type, string member, object value)
