@@ -17,6 +17,7 @@ public class iTween : MonoBehaviour
 	private Hashtable args;
 	private bool isMove;
 	private bool running;
+	private bool begun;
 	private float elapsed;
 	private Vector3 fromPosition;
 
@@ -49,6 +50,7 @@ public class iTween : MonoBehaviour
 			tween.args[((string)e.Key).ToLowerInvariant()] = e.Value;
 		tween.isMove = isMove;
 		tween.elapsed = -Number(tween.args, "delay", 0);
+		tween.begun = false;
 		tween.running = true;
 		tween.enabled = true;
 	}
@@ -61,12 +63,12 @@ public class iTween : MonoBehaviour
 	void Update()
 	{
 		if (!running) return;
-		bool starting = elapsed < 0;
 		elapsed += Time.deltaTime;
 		if (elapsed < 0) return;
 		bool local = args.ContainsKey("islocal") && (bool)args["islocal"];
-		if (starting)
+		if (!begun)
 		{
+			begun = true;
 			fromPosition = local ? transform.localPosition : transform.position;
 			Send("onstart", null);
 		}

@@ -52,6 +52,14 @@ public sealed class Session
 		return s;
 	}
 
+	/// <summary>Lets the clock run a second at a time until the label at the path shows.</summary>
+	public static void WaitFor(Session s, string path, int seconds)
+	{
+		for (int i = 0; i < seconds && s.Label(path) == null; i++)
+			s.Run("wait 1");
+		Assert.NotNull(s.Label(path));
+	}
+
 	/// <summary>Runs the commands as typed at the host and returns what it printed.</summary>
 	public string Run(params string[] commands)
 	{

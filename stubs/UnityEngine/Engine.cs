@@ -29,7 +29,7 @@ namespace UnityEngine
 		private static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 		private static readonly List<Scheduled> invokes = new List<Scheduled>();
 		private static readonly List<Scheduled> routines = new List<Scheduled>();
-		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		internal static double now;
 		private static long frameCount;
@@ -179,7 +179,7 @@ namespace UnityEngine
 		/// <summary>A method of the type or its bases by name, of any visibility, or null.</summary>
 		internal static MethodInfo FindMethod(Type type, string name)
 		{
-			string key = type.FullName + "." + name;
+			(Type, string) key = (type, name);
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found)) return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType)

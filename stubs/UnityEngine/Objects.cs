@@ -19,6 +19,7 @@ namespace UnityEngine
 			if (source == null)
 				throw new ArgumentException("only GameObjects can be instantiated here");
 			GameObject copy = source.Clone(null);
+			copy.name += "(Clone)";
 			Engine.AddRoot(copy);
 			copy.AwakeTree();
 			return copy;
