@@ -63,7 +63,7 @@ public class LadderTests
 		Assert.Equal(s.Str("busyplay"), s.Toast);
 		s.Run("wait 20");
 		Assert.NotEqual("00", s.Label("UIMiniGame/content/timeM"));
-		s.Run("wait 20");
+		Session.WaitFor(s, "UIMiniGame/content/result/OKBtn/Label", 20);
 		string result = Sprite(s.Show("UIMiniGame"), "UIMiniGame/content/result");
 		Assert.Contains(result, new[] { "wins", "fail" });
 		s.Run("click UIMiniGame/content/result/OKBtn", "wait 0.5");
@@ -84,7 +84,8 @@ public class LadderTests
 		s.Data.tiantiRank = 3000;
 		s.Run("click MainMenu/menugrid/gamebtn", "wait 31", "wait 3");
 		Assert.NotEqual("", Sprite(s.Show("UIMiniGame"), "Table0/item0/icon"));
-		s.Run("wait 40", "wait 11");
+		Session.WaitFor(s, "UIMiniGame/content/result/OKBtn/Label", 40);
+		s.Run("wait 11");
 		bool won = s.Log.ToString().Contains("game result 1");
 		int diff = (int)s.Data.tiantiRank - 3000;
 		if (won) Assert.InRange(diff, 23, 26);

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>The rules, branches and error paths the jobs rest on.</summary>
+public class RuleTests
+{
+	[Fact]
+	public void ShortagesRefuseAndSayWhy()
+	{
+		Session s = Session.Player();
+		s.Data.team = "Ace Squad";
+		s.Data.gold = 999;
+		s.Data.diamond = 49;
+		s.Run("click MainMenu/menugrid/gamecenterbtn", "click UIGameCenter/content/block0/OKBtn0");
+		Assert.Equal(s.Str("needmoney"), s.Toast);
+		s.Run("click UIGameCenter/content/block2/OKBtn2");
+		Assert.Equal(s.Str("needdiamond"), s.Toast);
+		Assert.Equal(999, (int)s.Data.gold);
+		Assert.Equal(49, (int)s.Data.diamond);
+		Assert.Null(s.Label("UITeamSolo/content/title"));
+		s.Run("click UIGameCenter/dialog/closebtn", "click MainMenu/menubtn", "click MainMenu/menugrid/researchbtn", "click UISelectResearch/content/scrollview/Table/zhibo");
+		Assert.Equal(s.Str("needep"), s.Toast);
+		Assert.Equal(0, (int)s.Data.zhibolevel);
+		s.Data.phy = 9;
+		s.Run("click UISelectResearch/dialog/closebtn", "click MainMenu/menubtn", "click MainMenu/menugrid/watchbtn");
+		s.Run("click UIWatch/content/scrollview/Table/" + Regex.Match(s.Show("UIWatch"), @"Table/(\d+)/OKBtn ").Groups[1].Value + "/OKBtn", "wait 0.5");
+		Assert.Equal(s.Str("needphy"), s.Label("UIMessageBox/content/scrollview/Label"));
+		Assert.Equal(9, (int)s.Data.phy);
+		Assert.Equal("Idle", s.Instance("PlayerManger").state.ToString());
+		s.Run("click UIMessageBox/content/leftBtn", "wait 3");
+		Assert.Equal(100, (int)s.Data.phy);
+		Assert.Null(s.Label("UIMessageBox/content/scrollview/Label"));
+	}
+
+	[Fact]
+	public void OnlyAnIdlePlayerStartsSomething()
+	{
+		Session s = Session.Player();
+		dynamic player = s.Instance("PlayerManger");
+		Type state = s.Type("PlayerManger+PlayState");
+		foreach (string name in new[] { "Play", "Note", "Zhibo", "Sleep", "Watch" })
+		{
+			player.state = (dynamic)Enum.Parse(state, name);
+			Assert.False((bool)player.CheckPlayerState());
+			s.Run("wait 0.2");
+			Assert.Equal(s.Str("busy" + name.ToLower()), s.Toast);
+		}
+		player.state = (dynamic)Enum.Parse(state, "Idle");
+		Assert.True((bool)player.CheckPlayerState());
+	}
+
+	[Fact]
+	public void ResearchStopsAtTheCapAndNeedsTheFullCost()
+	{
+		Session s = Session.Player();
+		s.Data.skillSetting[0] = 10;
+		s.Data.herolevel[0] = 10;
+		s.Data.teamSetting[2] = 3;
+		s.Data.uiBubble[3] = 24;
+		s.Run("click MainMenu/menugrid/researchbtn", "click UISelectResearch/content/scrollview/Table/texing",
+			"click UIResearchImprove/content/Table/skill/Table/item0/click");
+		Assert.Equal(s.Str("maxlevel"), s.Toast);
+		s.Run("click UIResearchImprove/content/Table/team/Table/item2/click");
+		Assert.Equal(s.Str("needep"), s.Toast);
+		Assert.Equal(3, (int)s.Data.teamSetting[2]);
+		s.Data.uiBubble[3] = 25;
+		s.Run("click UIResearchImprove/content/Table/team/Table/item2/click");
+		Assert.Equal(4, (int)s.Data.teamSetting[2]);
+		Assert.Equal(0, (int)s.Data.uiBubble[3]);
+		s.Run("click UIResearchImprove/dialog/closebtn", "click UISelectResearch/content/scrollview/Table/hero",
+			"click UIReseachHero/content/scrollview/Table/1/click");
+		Assert.Equal(s.Str("maxlevel"), s.Toast);
+		Assert.Equal(10, (int)s.Data.herolevel[0]);
+	}
+
+	[Fact]
+	public void OffersUnlockAtLadderFiveThousand()
+	{
+		Session s = Session.Player();
+		s.Data.tiantiRank = 5000;
+		s.Run("click MainMenu/findteam", "wait 2.5");
+		string offers = s.Show("UIOffer");
+		Assert.Equal(10, Regex.Matches(offers, @"Table/\d+/OKBtn ").Count);
+		Assert.DoesNotContain("/no = ", offers);
+		foreach (Match pay in Regex.Matches(offers, @"/pay = (\d+)"))
+			Assert.InRange(int.Parse(pay.Groups[1].Value), 5000, 5900);
+	}
+
+	[Fact]
+	public void SleepOnNewYearsEveStartsTheNextYearWithoutPayWhenTeamless()
+	{
+		Session s = Session.Player();
+		s.Data.timeMonth = 12;
+		s.Data.timeDay = 31;
+		s.Data.gold = 5;
+		s.Run("click MainMenu/menugrid/sleepbtn", "wait 3");
+		Assert.Equal(string.Format(s.Str("time"), 2, 1, 1), s.Label("MainMenu/msginfo/Infobar/time"));
+		Assert.Equal(5, (int)s.Data.gold);
+		Assert.Equal(0, (int)s.Data.inOffer);
+	}
+
+	[Fact]
+	public void MessageBoxIsLockedDuringItsEntryAndShowsCloseWithoutButtons()
+	{
+		Session s = Session.Player();
+		s.Run("click MainMenu/menugrid/gamebtn", "click UIMessageBox/content/rightBtn");
+		Assert.NotNull(s.Label("UIMessageBox/content/scrollview/Label"));
+		s.Run("wait 0.3", "click UIMessageBox/content/rightBtn", "wait 0.3");
+		Assert.Null(s.Label("UIMessageBox/content/scrollview/Label"));
+		dynamic ui = s.CallStatic("TinyFrameWork.UIManager", "GetInstance");
+		ui.ShowMessageBox("Title", "Plain");
+		s.Run("wait 0.3");
+		string box = s.Show("UIMessageBox");
+		Assert.Contains("UIMessageBox/dialog/closebtn/Label", box);
+		Assert.DoesNotContain("leftBtn", box);
+		s.Run("click UIMessageBox/dialog/closebtn", "wait 0.3");
+		Assert.Null(s.Label("UIMessageBox/content/scrollview/Label"));
+	}
+
+	[Fact]
+	public void TablesParseIntoRowsByKeyWithDefaults()
+	{
+		Session s = new Session();
+		dynamic tables = s.Instance("TableManager");
+		Assert.Equal(30, (int)tables.mHeroConfig.Count);
+		Assert.Equal(20, (int)tables.mRankConfig.Count);
+		Assert.True((int)tables.mTeamConfig.Count >= 40);
+		string team = (string)s.CallStatic("TableManager", "GetTeamName", 1);
+		Assert.Equal((int)(float.Parse((string)tables.mTeamConfig["1"]["rate"]) * 1000), s.CallStatic("TableManager", "GetTeamWinRate", team));
+		Assert.Equal(500, s.CallStatic("TableManager", "GetTeamWinRate", "No Such Team"));
+		Assert.Null(s.Str("no such key"));
+		Assert.Throws<System.Reflection.TargetInvocationException>(() => s.CallStatic("TableManager", "GetHeroName", 31));
+	}
+
+	[Fact]
+	public void SavedRivalsReplaceTheSeededOnes()
+	{
+		Session s = Session.Player();
+		s.Data.mRankCompany[0].score = 12345;
+		s.Run("quit");
+		Session next = new Session(s.PrefsFile);
+		Assert.Equal(20, (int)next.Data.mRankCompany.Count);
+		Assert.Equal(12345, (int)next.Data.mRankCompany[0].score);
+	}
+}
