@@ -44,9 +44,9 @@ public sealed class Session
 	}
 
 	/// <summary>A new player who has logged in as Ace and finished the tutorial; the menu is open.</summary>
-	public static Session Player(string lang = "en_US.UTF-8", Action<Session> beforeStart = null)
+	public static Session Player(Action<Session> beforeStart = null)
 	{
-		Session s = new Session(null, lang, beforeStart);
+		Session s = new Session(null, beforeStart: beforeStart);
 		s.Run("type UILogin/content/name/Label Ace", "click UILogin/content/OKBtn", "wait 2.5",
 			"click UIRank/content/OKBtn", "wait 0.5", "click UIMessageBox/content/centerBtn", "wait 0.5");
 		return s;
@@ -117,15 +117,10 @@ public sealed class Session
 		return m.Invoke(null, args);
 	}
 
-	/// <summary>A field of a game object, of any visibility.</summary>
-	public object Field(object target, string name)
+	/// <summary>The component of the named type on a game object.</summary>
+	public dynamic Component(object gameObject, string type)
 	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-			if (f != null) return f.GetValue(target);
-		}
-		throw new MissingFieldException(name);
+		return gameObject.GetType().GetMethod("GetComponent").MakeGenericMethod(Type(type)).Invoke(gameObject, null);
 	}
 
 	public void SetStatic(string type, string member, object value)
@@ -135,12 +130,6 @@ public sealed class Session
 
 	/// <summary>The player's data as the game holds it now.</summary>
 	public dynamic Data { get { return Static("PlayerData", "Instance"); } }
-
-	/// <summary>Calls a game object's method by name, of any visibility.</summary>
-	public object Call(object target, string method, params object[] args)
-	{
-		return target.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
-	}
 
 	private string Capture(Action action)
 	{

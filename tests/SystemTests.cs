@@ -73,7 +73,7 @@ public class SystemTests
 		Session s = Session.Player();
 		dynamic gold = s.CallStatic("GameCommon", "FindObject", s.CallStatic("GameCommon", "FindUI", "MainMenu"), "gold");
 		gold.SendMessage("OnValueChange", 2.9f);
-		Assert.Equal("2", (string)gold.GetComponent(s.Type("UILabel")).text);
+		Assert.Equal("2", (string)s.Component(gold, "UILabel").text);
 		s.Instance("UIMainMenu").DoPhyAnimation(60);
 		s.Run("wait 1.3");
 		Assert.Equal(0.6f, (float)s.Instance("UIMainMenu").mPhySlider.value, 3);
@@ -81,7 +81,7 @@ public class SystemTests
 		mask.AddComponent(s.Type("UISprite"));
 		mask.AddComponent(s.Type("OnMaskVauleChange"));
 		mask.SendMessage("OnValueChange", 0.25f);
-		Assert.Equal(0.25f, (float)mask.GetComponent(s.Type("UISprite")).fillAmount);
+		Assert.Equal(0.25f, (float)s.Component(mask, "UISprite").fillAmount);
 	}
 
 	[Fact]

@@ -33,13 +33,11 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Nothing animates here: triggers are taken and dropped.</summary>
 	public class Animator : Behaviour
 	{
-		public string lastTrigger;
-
 		public void SetTrigger(string name)
 		{
-			lastTrigger = name;
 		}
 	}
 

@@ -147,17 +147,7 @@ namespace UnityEngine
 
 		private static bool Step(Scheduled s)
 		{
-			bool more;
-			try
-			{
-				more = s.routine.MoveNext();
-			}
-			catch (TargetInvocationException e)
-			{
-				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-				throw;
-			}
-			if (!more) return false;
+			if (!s.routine.MoveNext()) return false;
 			WaitForSeconds wait = s.routine.Current as WaitForSeconds;
 			s.due = now + (wait == null ? 0 : wait.seconds);
 			s.frame = frameCount;
@@ -195,10 +185,15 @@ namespace UnityEngine
 		internal static void Call(Component target, string name)
 		{
 			MethodInfo m = FindMethod(target.GetType(), name);
-			if (m == null || m.GetParameters().Length != 0) return;
+			if (m != null && m.GetParameters().Length == 0) Invoke(m, target, null);
+		}
+
+		/// <summary>Calls by reflection, letting a script's own exception through unwrapped.</summary>
+		internal static void Invoke(MethodInfo m, object target, object[] args)
+		{
 			try
 			{
-				m.Invoke(target, null);
+				m.Invoke(target, args);
 			}
 			catch (TargetInvocationException e)
 			{

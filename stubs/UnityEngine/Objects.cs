@@ -97,13 +97,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>() where T : class
 		{
 			return components.OfType<T>().ToArray();
@@ -148,9 +141,11 @@ namespace UnityEngine
 				received = true;
 				ParameterInfo[] ps = m.GetParameters();
 				if (ps.Length == 0)
-					m.Invoke(c, null);
+					Engine.Invoke(m, c, null);
+				else if (value == null || ps[0].ParameterType.IsInstanceOfType(value))
+					Engine.Invoke(m, c, new[] { value });
 				else
-					m.Invoke(c, new object[] { value == null ? null : Convert.ChangeType(value, ps[0].ParameterType) });
+					Engine.Invoke(m, c, new[] { Convert.ChangeType(value, ps[0].ParameterType) });
 			}
 			if (!received)
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
@@ -236,11 +231,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : class
 		{
 			return gameObject.GetComponent<T>();
-		}
-
-		public T GetComponentInChildren<T>() where T : class
-		{
-			return gameObject.GetComponentInChildren<T>();
 		}
 	}
 
@@ -338,11 +328,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Engine.StartCoroutine(this, routine);
-		}
-
-		public void SendMessage(string methodName, object value = null)
-		{
-			gameObject.SendMessage(methodName, value);
 		}
 	}
 }
