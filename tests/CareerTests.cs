@@ -215,6 +215,28 @@ public class CareerTests
 	}
 
 	[Fact]
+	public void SoloLeagueNeedsNoTeamAndChampionshipCupOpensTi()
+	{
+		Session s = Session.Player();
+		s.Data.gold = 500;
+		s.Run("click MainMenu/menugrid/gamecenterbtn", "click UIGameCenter/content/block1/OKBtn1", "wait 2");
+		Assert.Equal(0, (int)s.Data.gold);
+		Assert.Equal("Ace", s.Label("UILeague/content/p8"));
+		s.Run("click UILeague/content/OKBtn", "wait 13");
+		bool champion = s.Label("UILeague/content/win/Label") == "Ace";
+		s.Run("click UILeague/content/endBtn", "wait 2");
+		Assert.Equal(champion ? 1 : 0, (int)s.Data.cup[1]);
+		Assert.Equal(champion ? 2000 : 0, (int)s.Data.inReward);
+
+		s.Data.team = "Ace Squad";
+		s.Data.cup[2] = 1;
+		s.Data.diamond = 200;
+		s.Run("click MainMenu/menubtn", "click MainMenu/menugrid/gamecenterbtn", "click UIGameCenter/content/block3/OKBtn3", "wait 2");
+		Assert.Equal(0, (int)s.Data.diamond);
+		Assert.Equal(s.Str("ti"), s.Label("UITeamSolo/content/title"));
+	}
+
+	[Fact]
 	public void SaveAndQuitThenTheNextStartLoadsThePlayer()
 	{
 		Session s = Session.Player();
