@@ -59,7 +59,7 @@ namespace UnityEngine
 		/// Builds the scene from blocks in the plain prefab line format, separated by lines of "---",
 		/// then runs Awake on everything in it, as loading a scene does.
 		/// </summary>
-		public static List<GameObject> LoadScene(string text)
+		public static void LoadScene(string text)
 		{
 			List<GameObject> loaded = new List<GameObject>();
 			foreach (string block in text.Replace("\r", "").Split(new[] { "\n---\n" }, StringSplitOptions.RemoveEmptyEntries))
@@ -68,7 +68,6 @@ namespace UnityEngine
 				AddRoot(obj);
 			foreach (GameObject obj in loaded)
 				obj.AwakeTree();
-			return loaded;
 		}
 
 		/// <summary>Runs frames until the clock has advanced by the given seconds, or the game quits.</summary>
