@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using TinyFrameWork;
 using UnityEngine;
 
 public class GameHost
@@ -34,7 +35,7 @@ public class GameHost
 				case "click":
 					GameObject button = Shown(arg);
 					UIButton state = button == null ? null : button.GetComponent<UIButton>();
-					if (button == null || (state != null && !state.isEnabled))
+					if (button == null || (state != null && !state.isEnabled) || Covered(button))
 						Console.Out.WriteLine("cannot click " + arg);
 					else
 						button.SendMessage("OnClick");
@@ -88,6 +89,18 @@ public class GameHost
 		return t != null && IsShown(t) ? t.gameObject : null;
 	}
 
+	/// <summary>Whether a shown window with a collider lies over the object: one shown after the object's own window, or any for an object in none.</summary>
+	private static bool Covered(GameObject target)
+	{
+		UIBaseWindow own = null;
+		for (Transform t = target.transform; t != null && own == null; t = t.parent)
+			own = t.GetComponent<UIBaseWindow>();
+		List<UIBaseWindow> order = UIManager.GetInstance().showOrder;
+		for (int i = order.IndexOf(own) + 1; i < order.Count; i++)
+			if (order[i].gameObject.activeInHierarchy && order[i].windowData.colliderMode != UIWindowColliderMode.None) return true;
+		return false;
+	}
+
 	/// <summary>Active, and not faded to nothing by itself or a parent widget.</summary>
 	private static bool IsShown(Transform t)
 	{
@@ -107,6 +120,8 @@ public class GameHost
 		if (label != null) Console.Out.WriteLine(path + " = " + label.text.Replace("\n", "\\n"));
 		UISprite sprite = t.GetComponent<UISprite>();
 		if (sprite != null) Console.Out.WriteLine(path + " [" + sprite.spriteName + "]");
+		UISlider slider = t.GetComponent<UISlider>();
+		if (slider != null) Console.Out.WriteLine(path + " = " + Math.Round(slider.value * 100) + "%");
 		IEnumerable<Transform> children = t.Cast<Transform>();
 		if (t.GetComponent<UITable>() != null)
 			children = children.OrderByDescending(c => c.localPosition.y);

@@ -15,6 +15,8 @@ namespace TinyFrameWork
 		private Dictionary<WindowID, UIBaseWindow> shownWindows = new Dictionary<WindowID, UIBaseWindow>();
 		/// <summary>The last shown window that is not a pop-up: the one ReturnWindow leaves.</summary>
 		private UIBaseWindow curNavigationWindow;
+		/// <summary>Every window once shown, the last shown last: the order NGUI lays them over each other.</summary>
+		public List<UIBaseWindow> showOrder = new List<UIBaseWindow>();
 
 		public static UIManager GetInstance()
 		{
@@ -64,6 +66,8 @@ namespace TinyFrameWork
 				}
 			}
 			shownWindows[id] = window;
+			showOrder.Remove(window);
+			showOrder.Add(window);
 			if (window.windowData.windowType != UIWindowType.PopUp)
 			{
 				curNavigationWindow = window;

@@ -223,6 +223,7 @@ namespace TinyFrameWork
             // itself.
             if(mPick[0] <= 0)
             {
+                CancelInvoke();
                 UIManager.GetInstance().ShowMessageBox(TableManager.GetString("message"),TableManager.GetString("quitgame"));
                 UIManager.GetInstance().HideWindow(windowID);
                 if(GameManger.sIsZhibo)
