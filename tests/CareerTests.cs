@@ -13,16 +13,21 @@ public class CareerTests
 		s.Data.timeDay = 31;
 		s.Data.pay = 3000;
 		s.Data.gold = 0;
-		s.Run("click MainMenu/shopbtn", "click MainMenu/menubtn", "click MainMenu/menugrid/sleepbtn");
+		s.Run("click MainMenu/menugrid/watchbtn");
+		s.Run("click UIWatch/content/scrollview/Table/" + Regex.Match(s.Show("UIWatch"), @"Table/(\d+)/OKBtn ").Groups[1].Value + "/OKBtn", "wait 0.5");
+		Assert.Equal(s.Str("needphy"), s.Label("UIMessageBox/content/scrollview/Label"));
+		Assert.Equal(0, (int)s.Data.phy);
+		s.Run("click UIMessageBox/content/leftBtn");
 		Assert.Equal(100, (int)s.Data.phy);
-		Assert.Null(s.Label("UIShop/dialog/title"));
+		Assert.Null(s.Label("UIWatch/dialog/title"));
 		Assert.Equal(s.Str("busysleep"), CheckState(s));
 		s.Run("wait 3");
 		Assert.Equal(2, (int)s.Data.timeMonth);
 		Assert.Equal(1, (int)s.Data.timeDay);
 		Assert.Equal(3000, (int)s.Data.gold);
 		Assert.Equal(3000, (int)s.Data.inOffer);
-		Assert.Equal(1f, (float)s.Instance("UIMainMenu").mPhySlider.value);
+		Assert.Equal("100%", s.Label("MainMenu/progress"));
+		Assert.Null(s.Label("UIMessageBox/content/scrollview/Label"));
 		Assert.Equal("Idle", s.Instance("PlayerManger").state.ToString());
 	}
 
@@ -164,27 +169,21 @@ public class CareerTests
 	public void OffersComeAfterTwoSecondsAndAcceptingSetsTeamAndPay()
 	{
 		Session s = Session.Player();
-		s.Data.tiantiRank = 3000;
+		s.Data.tiantiRank = 5000;
 		s.Run("click MainMenu/findteam", "wait 1.5");
 		Assert.Null(s.Label("UIOffer/content/OKBtn/Label"));
 		s.Run("wait 1");
 		string offers = s.Show("UIOffer");
-		MatchCollection rows = Regex.Matches(offers, @"Table/(\d+)/rank = ");
-		Assert.Equal(10, rows.Count);
-		foreach (Match row in rows)
-		{
-			bool locked = int.Parse(row.Groups[1].Value) < 30;
-			Assert.Equal(!locked, offers.Contains("Table/" + row.Groups[1].Value + "/OKBtn "));
-		}
-		Match open = Regex.Match(offers, @"Table/(\d+)/OKBtn ");
-		if (!open.Success) return;
-		string id = open.Groups[1].Value;
-		int pay = int.Parse(s.Label("UIOffer/content/scrollview/Table/" + id + "/pay"));
-		Assert.InRange(pay, 3400, 4300);
-		s.Run("click UIOffer/content/scrollview/Table/" + id + "/OKBtn");
+		MatchCollection open = Regex.Matches(offers, @"Table/(\d+)/OKBtn ");
+		Assert.Equal(10, open.Count);
+		string row = "UIOffer/content/scrollview/Table/" + open[9].Groups[1].Value;
+		string team = s.Label(row + "/name");
+		int pay = int.Parse(s.Label(row + "/pay"));
+		Assert.InRange(pay, 5000, 5900);
+		s.Run("click " + row + "/OKBtn");
 		Assert.Equal(pay, (int)s.Data.pay);
-		Assert.Equal(s.Label("UIOffer/content/scrollview/Table/" + id + "/name") ?? (string)s.Data.team, (string)s.Data.team);
-		Assert.Equal((string)s.Data.team, s.Label("MainMenu/team"));
+		Assert.Equal(team, (string)s.Data.team);
+		Assert.Equal(team, s.Label("MainMenu/team"));
 	}
 
 	[Fact]
@@ -195,43 +194,57 @@ public class CareerTests
 		Assert.Equal(s.Str("wintejin"), s.Toast);
 		s.Run("click UIGameCenter/content/block0/OKBtn0");
 		Assert.Equal(s.Str("needteam"), s.Toast);
-		s.Data.team = "Ace Squad";
-		s.Data.gold = 1000;
-		s.Run("click UIGameCenter/content/block0/OKBtn0", "wait 2");
-		Assert.Equal(0, (int)s.Data.gold);
-		Assert.Equal(s.Str("warrior"), s.Label("UITeamSolo/content/title"));
-		Assert.Equal((string)s.Data.team, s.Label("UITeamSolo/content/p8"));
-		s.Run("click UITeamSolo/content/OKBtn", "wait 1");
-		Assert.NotEqual("", s.Label("UITeamSolo/content/p4"));
-		Assert.Equal("", s.Label("UITeamSolo/content/p7"));
-		s.Run("wait 12");
-		bool champion = s.Label("UITeamSolo/content/win/Label") == (string)s.Data.team;
-		Assert.Equal(champion, s.Label("UITeamSolo/content/msg3") == string.Format(s.Str("guanjun"), (string)s.Data.team));
-		s.Run("click UITeamSolo/content/endBtn", "wait 2");
-		Assert.Equal(champion ? 1 : 0, (int)s.Data.cup[0]);
-		Assert.Equal(champion ? 5000 : 0, (int)s.Data.gold);
-		Assert.Equal(champion ? 100 : 0, (int)s.Data.fans);
-		Assert.Equal(champion ? 50 : 0, (int)s.Data.tiantiRank);
+		// The table's strongest team wins most matches, so the player is soon champion.
+		s.Data.team = "Crimson Owls";
+		EnterUntilChampion(s, "block0/OKBtn0", "UITeamSolo", "Crimson Owls", 1000, 40);
+		Assert.Equal(1, (int)s.Data.cup[0]);
+		Assert.Equal(5000, (int)s.Data.gold);
+		Assert.Equal(100, (int)s.Data.fans);
+		Assert.Equal(50, (int)s.Data.tiantiRank);
+	}
+
+	/// <summary>
+	/// Pays the entry and plays the bracket from the open tournament window, again and again within
+	/// the bound, until the player is champion; the tournament window is open again at the end.
+	/// </summary>
+	private static void EnterUntilChampion(Session s, string entry, string bracket, string player, int gold, int bound)
+	{
+		for (int i = 0; i < bound; i++)
+		{
+			s.Data.gold = gold;
+			s.Run("click UIGameCenter/content/" + entry, "wait 2");
+			Assert.Equal(0, (int)s.Data.gold);
+			Assert.Equal(player, s.Label(bracket + "/content/p8"));
+			s.Run("click " + bracket + "/content/OKBtn", "wait 1");
+			Assert.NotEqual("", s.Label(bracket + "/content/p4"));
+			Assert.Equal("", s.Label(bracket + "/content/p7"));
+			s.Run("wait 12");
+			bool champion = s.Label(bracket + "/content/win/Label") == player
+				&& s.Label(bracket + "/content/msg3") == string.Format(s.Str("guanjun"), player);
+			s.Run("click " + bracket + "/content/endBtn", "wait 2", "click MainMenu/menubtn", "click MainMenu/menugrid/gamecenterbtn");
+			if (champion) return;
+		}
+		Assert.Fail("never champion in " + bound + " entries");
 	}
 
 	[Fact]
 	public void SoloLeagueNeedsNoTeamAndChampionshipCupOpensTi()
 	{
 		Session s = Session.Player();
-		s.Data.gold = 500;
-		s.Run("click MainMenu/menugrid/gamecenterbtn", "click UIGameCenter/content/block1/OKBtn1", "wait 2");
-		Assert.Equal(0, (int)s.Data.gold);
-		Assert.Equal("Ace", s.Label("UILeague/content/p8"));
-		s.Run("click UILeague/content/OKBtn", "wait 13");
-		bool champion = s.Label("UILeague/content/win/Label") == "Ace";
-		s.Run("click UILeague/content/endBtn", "wait 2");
-		Assert.Equal(champion ? 1 : 0, (int)s.Data.cup[1]);
-		Assert.Equal(champion ? 2000 : 0, (int)s.Data.inReward);
+		s.Run("click MainMenu/menugrid/gamecenterbtn");
+		EnterUntilChampion(s, "block1/OKBtn1", "UILeague", "Ace", 500, 400);
+		Assert.Equal(1, (int)s.Data.cup[1]);
+		Assert.Equal(2000, (int)s.Data.inReward);
 
 		s.Data.team = "Ace Squad";
+		s.Data.diamond = 50;
+		s.Run("click UIGameCenter/content/block2/OKBtn2", "wait 2");
+		Assert.Equal(0, (int)s.Data.diamond);
+		Assert.Equal(s.Str("championship"), s.Label("UITeamSolo/content/title"));
+		s.Run("click UITeamSolo/content/OKBtn", "wait 13", "click UITeamSolo/content/endBtn", "wait 2", "click MainMenu/menubtn", "click MainMenu/menugrid/gamecenterbtn");
 		s.Data.cup[2] = 1;
 		s.Data.diamond = 200;
-		s.Run("click MainMenu/menubtn", "click MainMenu/menugrid/gamecenterbtn", "click UIGameCenter/content/block3/OKBtn3", "wait 2");
+		s.Run("click UIGameCenter/content/block3/OKBtn3", "wait 2");
 		Assert.Equal(0, (int)s.Data.diamond);
 		Assert.Equal(s.Str("ti"), s.Label("UITeamSolo/content/title"));
 	}

@@ -59,8 +59,6 @@ public class LadderTests
 		s.Run("click UISelectHero/content/scrollview/Table/" + free, "wait 3.2");
 		Assert.Equal(80, (int)s.Data.phy);
 		Assert.Equal(free.ToString(), Sprite(s.Show("UIMiniGame"), "Table0/item0/icon"));
-		s.Run("click MainMenu/menubtn", "click MainMenu/menugrid/sleepbtn");
-		Assert.Equal(s.Str("busyplay"), s.Toast);
 		s.Run("wait 20");
 		Assert.NotEqual("00", s.Label("UIMiniGame/content/timeM"));
 		Session.WaitFor(s, "UIMiniGame/content/result/OKBtn/Label", 20);
@@ -112,5 +110,9 @@ public class LadderTests
 		Assert.Equal(s.Str("quitgame"), s.Label("UIMessageBox/content/scrollview/Label"));
 		Assert.Null(s.Label("UISelectHero/content/tick"));
 		Assert.Equal(100, (int)s.Data.phy);
+		s.Run("click UIMessageBox/dialog/closebtn", "wait 0.5", "click MainMenu/menubtn", "click MainMenu/menugrid/gamebtn", "wait 2");
+		int tick = int.Parse(s.Label("UISelectHero/content/tick"));
+		s.Run("wait 5");
+		Assert.Equal(tick - 5, int.Parse(s.Label("UISelectHero/content/tick")));
 	}
 }

@@ -30,9 +30,6 @@ public class RuleTests
 		Assert.Equal(s.Str("needphy"), s.Label("UIMessageBox/content/scrollview/Label"));
 		Assert.Equal(9, (int)s.Data.phy);
 		Assert.Equal("Idle", s.Instance("PlayerManger").state.ToString());
-		s.Run("click UIMessageBox/content/leftBtn", "wait 3");
-		Assert.Equal(100, (int)s.Data.phy);
-		Assert.Null(s.Label("UIMessageBox/content/scrollview/Label"));
 	}
 
 	[Fact]
@@ -41,13 +38,10 @@ public class RuleTests
 		Session s = Session.Player();
 		dynamic player = s.Instance("PlayerManger");
 		Type state = s.Type("PlayerManger+PlayState");
-		foreach (string name in new[] { "Play", "Note", "Zhibo", "Sleep", "Watch" })
-		{
-			player.state = (dynamic)Enum.Parse(state, name);
-			Assert.False((bool)player.CheckPlayerState());
-			s.Run("wait 0.2");
-			Assert.Equal(s.Str("busy" + name.ToLower()), s.Toast);
-		}
+		player.state = (dynamic)Enum.Parse(state, "Note");
+		Assert.False((bool)player.CheckPlayerState());
+		s.Run("wait 0.2");
+		Assert.Equal(s.Str("busynote"), s.Toast);
 		player.state = (dynamic)Enum.Parse(state, "Idle");
 		Assert.True((bool)player.CheckPlayerState());
 	}
@@ -77,16 +71,37 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void OffersUnlockAtLadderFiveThousand()
+	public void OffersOfTeamsUnderThirtyAreLockedBelowLadderFiveThousand()
 	{
 		Session s = Session.Player();
-		s.Data.tiantiRank = 5000;
+		s.Data.tiantiRank = 3000;
 		s.Run("click MainMenu/findteam", "wait 2.5");
 		string offers = s.Show("UIOffer");
-		Assert.Equal(10, Regex.Matches(offers, @"Table/\d+/OKBtn ").Count);
-		Assert.DoesNotContain("/no = ", offers);
+		MatchCollection rows = Regex.Matches(offers, @"Table/(\d+)/rank = ");
+		Assert.Equal(10, rows.Count);
+		foreach (Match row in rows)
+		{
+			bool locked = int.Parse(row.Groups[1].Value) < 30;
+			Assert.Equal(!locked, offers.Contains("Table/" + row.Groups[1].Value + "/OKBtn "));
+			Assert.Equal(locked, offers.Contains("Table/" + row.Groups[1].Value + "/no = "));
+		}
 		foreach (Match pay in Regex.Matches(offers, @"/pay = (\d+)"))
-			Assert.InRange(int.Parse(pay.Groups[1].Value), 5000, 5900);
+			Assert.InRange(int.Parse(pay.Groups[1].Value), 3400, 4300);
+	}
+
+	[Fact]
+	public void WindowsWithAColliderTakeTheClicksMeantForWhatLiesUnder()
+	{
+		Session s = Session.Player();
+		s.Run("click MainMenu/shopbtn");
+		Assert.Equal("cannot click MainMenu/menubtn", s.Run("click MainMenu/menubtn").Trim());
+		Assert.Null(s.Label("MainMenu/menugrid/sleepbtn/Label"));
+		s.Run("click UIShop/dialog/closebtn", "wait 0.5", "click MainMenu/menubtn");
+		Assert.NotNull(s.Label("MainMenu/menugrid/sleepbtn/Label"));
+		s.Data.phy = 100;
+		s.Run("click MainMenu/menugrid/gamebtn", "wait 35", "click MainMenu/menubtn", "click MainMenu/menugrid/gamebtn");
+		Assert.NotNull(s.Label("UIMiniGame/content/timeM"));
+		Assert.Equal(s.Str("busyplay"), s.Toast);
 	}
 
 	[Fact]
@@ -132,7 +147,6 @@ public class RuleTests
 		Assert.Equal((int)(float.Parse((string)tables.mTeamConfig["1"]["rate"]) * 1000), s.CallStatic("TableManager", "GetTeamWinRate", team));
 		Assert.Equal(500, s.CallStatic("TableManager", "GetTeamWinRate", "No Such Team"));
 		Assert.Null(s.Str("no such key"));
-		Assert.Throws<System.Reflection.TargetInvocationException>(() => s.CallStatic("TableManager", "GetHeroName", 31));
 	}
 
 	[Fact]

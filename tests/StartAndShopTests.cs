@@ -66,6 +66,7 @@ public class StartAndShopTests
 		Session s = Session.Player();
 		s.Run("click MainMenu/shopbtn", "click UIShop/content/btn1");
 		Assert.Equal("10", s.Label("UIShop/content/pannel0/luck/buyluck/Label"));
+		Assert.Null(s.Label("UIShop/content/pannel0/ad"));
 		s.Run("click UIShop/content/pannel0/luck/buyluck", "click UIShop/content/pannel0/luck/buyluck");
 		Assert.Equal(999999999 - 30, (int)s.Data.diamond);
 		Assert.Equal("+3%", s.Label("UIShop/content/pannel0/luck/num"));
