@@ -52,7 +52,6 @@ public class UITable : MonoBehaviour
 	public enum Sorting
 	{
 		None,
-		Alphabetic,
 		Custom
 	}
 
@@ -66,15 +65,13 @@ public class UITable : MonoBehaviour
 		List<Transform> list = new List<Transform>();
 		foreach (Transform child in transform)
 			if (child.gameObject.activeSelf) list.Add(child);
-		if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		else if (sorting == Sorting.Custom) Sort(list);
+		if (sorting == Sorting.Custom) Sort(list);
 		for (int i = 0; i < list.Count; i++)
 			list[i].localPosition = new Vector3(0, -i * RowHeight, 0);
 	}
 
 	protected virtual void Sort(List<Transform> list)
 	{
-		list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 	}
 
 	void LateUpdate()

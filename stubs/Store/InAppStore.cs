@@ -1,5 +1,5 @@
 // Stand-in for the app store's purchase plugin. Billing is not rebuilt here: the store answers the
-// AppStore object by message, as the plugin does, and always answers unpaid through GoOnFail.
+// AppStore object by message, as the plugin does, unpaid (GoOnFail) unless a test sets answersPaid.
 using UnityEngine;
 
 public static class InAppStore

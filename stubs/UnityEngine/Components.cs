@@ -75,7 +75,7 @@ namespace UnityEngine
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	[AttributeUsage(AttributeTargets.Class)]
 	public class RequireComponent : Attribute
 	{
 		public RequireComponent(Type type)

@@ -61,7 +61,7 @@ namespace UnityEngine
 		}
 
 		[Obsolete("use activeSelf or activeInHierarchy")]
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public bool active { get { return activeInHierarchy; } }
 
 		internal bool InScene
 		{

@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): Resources.Load from the Resources folder next to the
-// build's output. "x.txt" loads as a TextAsset, "x.prefab" as a GameObject written in the plain
-// prefab line format of shared/DESIGN.md, "x.wav" as an AudioClip; anything missing is null.
+// build's output. "x.txt" loads as a TextAsset, "x.wav" as an AudioClip, anything missing as null,
+// and "x.prefab" as a GameObject from plain text, an object a line and a parent first ('#' for a
+// comment): the root's name, or a path from it with a leading '-' if the object starts inactive,
+// then its components, name=value setting the last one's field: `-Table/row UILabel text="A b"`.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
