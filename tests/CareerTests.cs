@@ -13,10 +13,12 @@ public class CareerTests
 		s.Data.timeDay = 31;
 		s.Data.pay = 3000;
 		s.Data.gold = 0;
+		s.Data.phy = 9;
 		s.Run("click MainMenu/menugrid/watchbtn");
 		s.Run("click UIWatch/content/scrollview/Table/" + Regex.Match(s.Show("UIWatch"), @"Table/(\d+)/OKBtn ").Groups[1].Value + "/OKBtn", "wait 0.5");
 		Assert.Equal(s.Str("needphy"), s.Label("UIMessageBox/content/scrollview/Label"));
-		Assert.Equal(0, (int)s.Data.phy);
+		Assert.Equal(9, (int)s.Data.phy);
+		Assert.Equal("Idle", s.Instance("PlayerManger").state.ToString());
 		s.Run("click UIMessageBox/content/leftBtn");
 		Assert.Equal(100, (int)s.Data.phy);
 		Assert.Null(s.Label("UIWatch/dialog/title"));

@@ -24,12 +24,6 @@ public class RuleTests
 		s.Run("click UIGameCenter/dialog/closebtn", "click MainMenu/menubtn", "click MainMenu/menugrid/researchbtn", "click UISelectResearch/content/scrollview/Table/zhibo");
 		Assert.Equal(s.Str("needep"), s.Toast);
 		Assert.Equal(0, (int)s.Data.zhibolevel);
-		s.Data.phy = 9;
-		s.Run("click UISelectResearch/dialog/closebtn", "click MainMenu/menubtn", "click MainMenu/menugrid/watchbtn");
-		s.Run("click UIWatch/content/scrollview/Table/" + Regex.Match(s.Show("UIWatch"), @"Table/(\d+)/OKBtn ").Groups[1].Value + "/OKBtn", "wait 0.5");
-		Assert.Equal(s.Str("needphy"), s.Label("UIMessageBox/content/scrollview/Label"));
-		Assert.Equal(9, (int)s.Data.phy);
-		Assert.Equal("Idle", s.Instance("PlayerManger").state.ToString());
 	}
 
 	[Fact]
