@@ -15,13 +15,14 @@ public class CareerTests
 		s.Data.gold = 0;
 		s.Data.phy = 9;
 		s.Run("click MainMenu/menugrid/watchbtn");
-		s.Run("click UIWatch/content/scrollview/Table/" + Regex.Match(s.Show("UIWatch"), @"Table/(\d+)/OKBtn ").Groups[1].Value + "/OKBtn", "wait 0.5");
+		s.Run("click UIWatch/content/zhibo/OKBtn", "wait 0.5");
 		Assert.Equal(s.Str("needphy"), s.Label("UIMessageBox/content/scrollview/Label"));
+		Assert.NotNull(s.Label("UIWatch/dialog/closebtn/Label"));
 		Assert.Equal(9, (int)s.Data.phy);
 		Assert.Equal("Idle", s.Instance("PlayerManger").state.ToString());
 		s.Run("click UIMessageBox/content/leftBtn");
 		Assert.Equal(100, (int)s.Data.phy);
-		Assert.Null(s.Label("UIWatch/dialog/title"));
+		Assert.Null(s.Label("UIWatch/dialog/closebtn/Label"));
 		Assert.Equal(s.Str("busysleep"), CheckState(s));
 		s.Run("wait 3");
 		Assert.Equal(2, (int)s.Data.timeMonth);

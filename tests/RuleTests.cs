@@ -114,10 +114,11 @@ public class RuleTests
 	[Fact]
 	public void MessageBoxIsLockedDuringItsEntryAndShowsCloseWithoutButtons()
 	{
-		Session s = Session.Player();
-		s.Run("click MainMenu/menugrid/gamebtn", "click UIMessageBox/content/rightBtn");
+		Session s = new Session();
+		s.Run("type UILogin/content/name/Label Ace", "click UILogin/content/OKBtn", "wait 2.5", "click UIRank/content/OKBtn",
+			"wait 0.05", "click UIMessageBox/content/centerBtn", "wait 0.4");
 		Assert.NotNull(s.Label("UIMessageBox/content/scrollview/Label"));
-		s.Run("wait 0.3", "click UIMessageBox/content/rightBtn", "wait 0.3");
+		s.Run("click UIMessageBox/content/centerBtn", "wait 0.4");
 		Assert.Null(s.Label("UIMessageBox/content/scrollview/Label"));
 		dynamic ui = s.CallStatic("TinyFrameWork.UIManager", "GetInstance");
 		ui.ShowMessageBox("Title", "Plain");
