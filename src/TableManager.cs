@@ -56,6 +56,10 @@ public class TableManager  {
 		//find title col 
 		string[] titles = lines [0].Split ("|" [0]);
 		for (int i =1; i<lines.Length; i++) {
+			// A blank line, such as the one after a trailing newline, holds no row.
+			if (lines[i].Trim().Length == 0) {
+				continue;
+			}
 			Dictionary<string,string> dic = new Dictionary<string, string>();
 			string[] vals = lines[i].Split("|"[0]);
 			
@@ -114,7 +118,7 @@ public class TableManager  {
 		foreach(string s in list){
 			if(Instance.mTeamConfig[s]["name"].Equals(name)){
 				string rate = Instance.mTeamConfig[s]["rate"];
-				float b = float.Parse(rate);
+				float b = float.Parse(rate, System.Globalization.CultureInfo.InvariantCulture);
 				return (int)(b * 1000);
 			}
 		}
