@@ -55,10 +55,10 @@ public class LadderTests
 		string banned = Sprite(draft, "heropanel/ban1/hero2/icon");
 		s.Run("click UISelectHero/content/scrollview/Table/" + banned);
 		Assert.Equal(s.Str("hero_ban"), s.Toast);
-		int free = Enumerable.Range(1, 30).First(h => !draft.Contains("[" + h + "]"));
-		s.Run("click UISelectHero/content/scrollview/Table/" + free, "wait 3.2");
+		int[] free = Enumerable.Range(1, 30).Where(h => !draft.Contains("[" + h + "]")).Take(2).ToArray();
+		s.Run("click UISelectHero/content/scrollview/Table/" + free[0], "click UISelectHero/content/scrollview/Table/" + free[1], "wait 3.2");
 		Assert.Equal(80, (int)s.Data.phy);
-		Assert.Equal(free.ToString(), Sprite(s.Show("UIMiniGame"), "Table0/item0/icon"));
+		Assert.Equal(free[0].ToString(), Sprite(s.Show("UIMiniGame"), "Table0/item0/icon"));
 		s.Run("wait 20");
 		Assert.NotEqual("00", s.Label("UIMiniGame/content/timeM"));
 		Session.WaitFor(s, "UIMiniGame/content/result/OKBtn/Label", 20);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -65,7 +66,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void OffersOfTeamsUnderThirtyAreLockedBelowLadderFiveThousand()
+	public void OffersOfTeamsUnderThirtyAreLockedBelowLadderFiveThousandAndUnlockAtIt()
 	{
 		Session s = Session.Player();
 		s.Data.tiantiRank = 3000;
@@ -81,6 +82,16 @@ public class RuleTests
 		}
 		foreach (Match pay in Regex.Matches(offers, @"/pay = (\d+)"))
 			Assert.InRange(int.Parse(pay.Groups[1].Value), 3400, 4300);
+		for (int i = 0; i < 6; i++)
+		{
+			if (i == 5) s.Data.tiantiRank = 5000;
+			s.Run("click UIOffer/content/OKBtn", "wait 0.5");
+			s.Instance("UIMainMenu").RefreshInfoUI();
+			s.Run("click MainMenu/findteam", "wait 2.5");
+		}
+		offers = s.Show("UIOffer");
+		Assert.Equal(10, Regex.Matches(offers, @"Table/\d+/OKBtn ").Count);
+		Assert.DoesNotContain("/no = ", offers);
 	}
 
 	[Fact]
@@ -139,7 +150,18 @@ public class RuleTests
 		Assert.Equal(20, (int)tables.mRankConfig.Count);
 		Assert.True((int)tables.mTeamConfig.Count >= 40);
 		string team = (string)s.CallStatic("TableManager", "GetTeamName", 1);
-		Assert.Equal((int)(float.Parse((string)tables.mTeamConfig["1"]["rate"]) * 1000), s.CallStatic("TableManager", "GetTeamWinRate", team));
+		int rate = (int)(float.Parse((string)tables.mTeamConfig["1"]["rate"], CultureInfo.InvariantCulture) * 1000);
+		Assert.Equal(rate, s.CallStatic("TableManager", "GetTeamWinRate", team));
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Assert.Equal(rate, s.CallStatic("TableManager", "GetTeamWinRate", team));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 		Assert.Equal(500, s.CallStatic("TableManager", "GetTeamWinRate", "No Such Team"));
 		Assert.Null(s.Str("no such key"));
 	}

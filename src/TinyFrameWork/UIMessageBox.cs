@@ -142,9 +142,13 @@ namespace TinyFrameWork
 			{
 				this.twScale.ResetToBeginning();
 				this.twScale.PlayForward();
+				EventDelegate.Set(this.twScale.onFinished, onComplete);
 			}
-			// Runs even when twScale is null, so the window needs a TweenScale component.
-			EventDelegate.Set(this.twScale.onFinished, onComplete);
+			else
+			{
+				// Without a TweenScale there is nothing to wait for.
+				onComplete();
+			}
 		}
 
 		public void QuitAnimation(EventDelegate.Callback onComplete)
@@ -152,9 +156,13 @@ namespace TinyFrameWork
 			if (this.twScale != null)
 			{
 				this.twScale.PlayReverse();
+				// Replaces the entry callback with the exit one on the same tween.
+				EventDelegate.Set(this.twScale.onFinished, onComplete);
 			}
-			// Replaces the entry callback with the exit one on the same tween.
-			EventDelegate.Set(this.twScale.onFinished, onComplete);
+			else
+			{
+				onComplete();
+			}
 		}
 
 		public void ResetAnimation()

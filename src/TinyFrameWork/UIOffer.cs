@@ -52,7 +52,7 @@ namespace TinyFrameWork
 			foreach (int current in list)
 			{
 				// A row is named by its team id and built only once, so its pay and bars stay the
-				// same for the rest of the session.
+				// same for the rest of the session; only its lock is set again below.
 				UnityEngine.Transform transform = this.mTableObj.transform.Find(current + string.Empty);
 				if (transform == null)
 				{
@@ -114,6 +114,11 @@ namespace TinyFrameWork
 						}
 					}
 				}
+				// A kept row follows the rank of this opening: teams below 30 unlock once it reaches 5000.
+				bool locked = current < 30 && PlayerData.Instance.tiantiRank < 5000;
+				GameUtility.FindDeepChild(transform.gameObject, "pay").gameObject.SetActive(!locked);
+				GameUtility.FindDeepChild(transform.gameObject, "OKBtn").gameObject.SetActive(!locked);
+				GameUtility.FindDeepChild(transform.gameObject, "no").gameObject.SetActive(locked);
 				transform.gameObject.SetActive(true);
 			}
 			this.mTableObj.GetComponent<UITable>().Reposition();

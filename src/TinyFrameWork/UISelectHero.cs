@@ -117,6 +117,12 @@ namespace TinyFrameWork
                 UIMainMenu.Instance.ShowToast(TableManager.GetString("hero_ban"));
             }else if(mHeroPool.Contains(code))
             {
+                // The player picks once: another free hero clicked before the window closes
+                // changes nothing.
+                if(mPick[0] > 0)
+                {
+                    return;
+                }
                 // Setting mPick[0] first is what makes CheckIfPickHero and CloseBtn treat the
                 // draft as decided.
                 mPick[0] = code;
