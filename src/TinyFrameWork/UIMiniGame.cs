@@ -203,17 +203,17 @@ namespace TinyFrameWork
 			this.mScoreLabel[1] = GameUtility.FindDeepChild<UILabel>(base.gameObject, "content/p2");
 			for (int i = 0; i < 10; i++)
 			{
-				string text;
+				string itemPath;
 				if (i < 5)
 				{
-					text = "content/Table0/item" + i;
+					itemPath = "content/Table0/item" + i;
 				}
 				else
 				{
-					text = "content/Table1/item" + (i - 5);
+					itemPath = "content/Table1/item" + (i - 5);
 				}
-				this.mHeroKDALabel[i] = GameUtility.FindDeepChild<UILabel>(base.gameObject, text + "/kda");
-				this.mHeroIcon[i] = GameUtility.FindDeepChild<UISprite>(base.gameObject, text + "/icon");
+				this.mHeroKDALabel[i] = GameUtility.FindDeepChild<UILabel>(base.gameObject, itemPath + "/kda");
+				this.mHeroIcon[i] = GameUtility.FindDeepChild<UISprite>(base.gameObject, itemPath + "/icon");
 			}
 			for (int j = 0; j < 10; j++)
 			{
@@ -233,7 +233,7 @@ namespace TinyFrameWork
 			this.mWinTweenAlpha.enabled = false;
 			this.mResultWindow = GameUtility.FindDeepChild(base.gameObject, "content/result").gameObject;
 			this.hideResultWindowBtn = GameUtility.FindDeepChild(base.gameObject, "content/result/OKBtn").gameObject;
-			UIEventListener.Get(this.hideResultWindowBtn).onClick = new UIEventListener.VoidDelegate(this.HideResultWindow);
+			UIEventListener.Get(this.hideResultWindowBtn).onClick = this.HideResultWindow;
 			UIMiniGame.Instance = this;
 		}
 
@@ -287,15 +287,9 @@ namespace TinyFrameWork
 			base.InvokeRepeating("TickTime", 0f, 0.011111111f);
 			// The match ends after 20 to 39 real seconds; Random.Range with ints excludes the
 			// upper bound.
-			base.Invoke("EndGame", (float)(20 + UnityEngine.Random.Range(0, 20)));
-			base.Invoke("UpdateKDA", 1f + (float)UnityEngine.Random.Range(0, 9) * 0.2f);
-			UnityEngine.Debug.Log(string.Concat(new object[]
-			{
-				"game result ",
-				this.mResult[0],
-				" ",
-				this.mResult[1]
-			}));
+			base.Invoke("EndGame", 20 + UnityEngine.Random.Range(0, 20));
+			base.Invoke("UpdateKDA", 1f + UnityEngine.Random.Range(0, 9) * 0.2f);
+			UnityEngine.Debug.Log("game result " + this.mResult[0] + " " + this.mResult[1]);
 			if (GameManger.sIsZhibo)
 			{
 				PlayerManger.Instance.DoZhibo();
@@ -315,14 +309,14 @@ namespace TinyFrameWork
 			base.CancelInvoke();
 			// Final push of 2 to 5 kills for the side that wins, so the winner gets the last
 			// points.
-			int num = UnityEngine.Random.Range(2, 6);
+			int finalKills = UnityEngine.Random.Range(2, 6);
 			if (this.mResult[0] == 1)
 			{
-				this.AddScore(num, 0);
+				this.AddScore(finalKills, 0);
 			}
 			else
 			{
-				this.AddScore(0, num);
+				this.AddScore(0, finalKills);
 			}
 			this.mScoreLabel[(this.mResult[0] != 1) ? 1 : 0].gameObject.transform.Find("win").gameObject.SetActive(true);
 			PlayerManger.Instance.DoStopGame();
@@ -330,25 +324,25 @@ namespace TinyFrameWork
 			{
 				// Live stream: fans gained = random(0, rank − limit + 10) / 10, floored at 0. For
 				// example, 40 over the limit gives up to 4 fans.
-				int num2 = UnityEngine.Mathf.Max(0, UnityEngine.Random.Range(0, (int)(PlayerData.Instance.tiantiRank - Const.ZhiboScoreLimit + 10)) / 10);
-				this.ShowGameResultWindow(0, 0, num2);
+				int fans = UnityEngine.Mathf.Max(0, UnityEngine.Random.Range(0, PlayerData.Instance.tiantiRank - Const.ZhiboScoreLimit + 10) / 10);
+				this.ShowGameResultWindow(0, 0, fans);
 				PlayerManger.Instance.StopZhibo();
-				GameManger.Instance.AddFans(num2);
+				GameManger.Instance.AddFans(fans);
 				GameManger.sIsZhibo = false;
 				// Stream gold is between 0 and 7% of the fan count: fans × 0.1 × a random 0.1 to
 				// 0.7.
-				int num3 = (int)UnityEngine.Random.Range(0f, (float)PlayerData.Instance.fans * 0.1f * UnityEngine.Random.Range(0.1f, 0.7f));
-				GameManger.Instance.AddGold(num3);
-				PlayerData.Instance.inLive += num3;
+				int gold = (int)UnityEngine.Random.Range(0f, PlayerData.Instance.fans * 0.1f * UnityEngine.Random.Range(0.1f, 0.7f));
+				GameManger.Instance.AddGold(gold);
+				PlayerData.Instance.inLive += gold;
 			}
 			else if (PlayerData.Instance.tiantiRank == 0)
 			{
-				int num4 = UnityEngine.Random.Range(2800, 3200);
+				int firstScore = UnityEngine.Random.Range(2800, 3200);
 				if (this.mResult[0] == 0)
 				{
-					num4 = UnityEngine.Random.Range(2400, 2800);
+					firstScore = UnityEngine.Random.Range(2400, 2800);
 				}
-				PlayerData.Instance.tiantiRank = num4;
+				PlayerData.Instance.tiantiRank = firstScore;
 				this.ShowGameResultWindow(0, 0, 0);
 				this.mFistGame = true;
 			}
@@ -356,17 +350,17 @@ namespace TinyFrameWork
 			{
 				// A normal ranked match moves the rank by ±23 to 25. A win gets 26 when the
 				// shuffle gave slot 0 the top kill seed.
-				int num5 = UnityEngine.Random.Range(23, 26);
+				int diff = UnityEngine.Random.Range(23, 26);
 				if (this.mResult[0] == 0)
 				{
-					num5 = -num5;
+					diff = -diff;
 				}
 				else if (this.mShuffleKillLeft[0] == 0)
 				{
-					num5 = 26;
+					diff = 26;
 				}
-				this.ShowGameResultWindow(PlayerData.Instance.tiantiRank, num5, 0);
-				GameManger.Instance.AddTiantiScore(num5);
+				this.ShowGameResultWindow(PlayerData.Instance.tiantiRank, diff, 0);
+				GameManger.Instance.AddTiantiScore(diff);
 			}
 		}
 
@@ -374,36 +368,35 @@ namespace TinyFrameWork
 		{
 			SoundManager.Instance.PlaySound("win");
 			this.mResultWindow.SetActive(true);
-			UISprite component = GameUtility.FindDeepChild<UISprite>(base.gameObject, "content/result");
-			UISprite component2 = GameUtility.FindDeepChild<UISprite>(base.gameObject, "content/result/item/icon");
-			UILabel component3 = GameUtility.FindDeepChild<UILabel>(base.gameObject, "content/result/item/kda");
-			UILabel component4 = GameUtility.FindDeepChild<UILabel>(base.gameObject, "content/result/tianti/Label");
-			UILabel component5 = GameUtility.FindDeepChild<UILabel>(base.gameObject, "content/result/fanstitle/Label");
-			component.spriteName = ((this.mResult[0] != 1) ? "fail" : "wins");
-			component2.spriteName = this.mHeroCode[0] + string.Empty;
-			component3.text = UIMiniGame.FormatKdaString(this.mHeroKDA[0]);
+			UISprite resultSprite = GameUtility.FindDeepChild<UISprite>(base.gameObject, "content/result");
+			UISprite heroIcon = GameUtility.FindDeepChild<UISprite>(base.gameObject, "content/result/item/icon");
+			UILabel kdaLabel = GameUtility.FindDeepChild<UILabel>(base.gameObject, "content/result/item/kda");
+			UILabel tiantiLabel = GameUtility.FindDeepChild<UILabel>(base.gameObject, "content/result/tianti/Label");
+			UILabel fansLabel = GameUtility.FindDeepChild<UILabel>(base.gameObject, "content/result/fanstitle/Label");
+			resultSprite.spriteName = ((this.mResult[0] != 1) ? "fail" : "wins");
+			heroIcon.spriteName = this.mHeroCode[0] + string.Empty;
+			kdaLabel.text = UIMiniGame.FormatKdaString(this.mHeroKDA[0]);
 			// Shows e.g. "3024(+25)". A loss shows "3024(-25)" because the minus comes from the
 			// number itself.
-			string text = score + "(" + ((diff <= 0) ? string.Empty : "+") + diff + ")";
+			string scoreText = score + "(" + ((diff <= 0) ? string.Empty : "+") + diff + ")";
 			// A score of 0 means a first match or a live stream, so plain win/fail text is shown
 			// instead of a rank.
 			if (score == 0)
 			{
-				text = ((this.mResult[0] != 1) ? TableManager.GetString("fail") : TableManager.GetString("win"));
+				scoreText = ((this.mResult[0] != 1) ? TableManager.GetString("fail") : TableManager.GetString("win"));
 			}
 			if (this.mResult[0] == 1)
 			{
-				component4.text = "[2aa516]" + text + "[-]";
+				tiantiLabel.text = "[2aa516]" + scoreText + "[-]";
 			}
 			else
 			{
-				component4.text = "[ff0e0e]" + text + "[-]";
+				tiantiLabel.text = "[ff0e0e]" + scoreText + "[-]";
 			}
-			component5.text = ((fans < 0) ? (string.Empty + fans) : ("+" + fans));
+			fansLabel.text = ((fans < 0) ? (string.Empty + fans) : ("+" + fans));
 			// The panel is placed at x −310, then moved to x −642 with a spring ease after 0.2 s.
 			UnityEngine.Vector3 position = new UnityEngine.Vector3(-642f, 11f, 0f);
-			UnityEngine.Vector3 vector = new UnityEngine.Vector3(-310f, 11f, 0f);
-			this.mResultWindow.transform.localPosition = vector;
+			this.mResultWindow.transform.localPosition = new UnityEngine.Vector3(-310f, 11f, 0f);
 			System.Collections.Hashtable hashtable = new System.Collections.Hashtable();
 			hashtable.Add("position", position);
 			hashtable.Add("time", 0.5f);
@@ -452,8 +445,8 @@ namespace TinyFrameWork
 			if (this.mFistGame)
 			{
 				this.mFistGame = false;
-				string text = string.Format(TableManager.GetString("tiantifirst"), PlayerData.Instance.tiantiRank);
-				UIManager.GetInstance().ShowMessageBox(TableManager.GetString("message"), text, TableManager.GetString("ok"), delegate(UnityEngine.GameObject a)
+				string msg = string.Format(TableManager.GetString("tiantifirst"), PlayerData.Instance.tiantiRank);
+				UIManager.GetInstance().ShowMessageBox(TableManager.GetString("message"), msg, TableManager.GetString("ok"), delegate(UnityEngine.GameObject a)
 				{
 					UIManager.GetInstance().CloseMessageBox(null);
 					UIMainMenu.Instance.RefreshInfoUI();
@@ -470,39 +463,39 @@ namespace TinyFrameWork
 		{
 			// Schedules the next update first, so an early return below still keeps updates going
 			// every 0.8 to 2.4 s.
-			base.Invoke("UpdateKDA", 0.8f + (float)UnityEngine.Random.Range(0, 9) * 0.2f);
-			int num = 0;
-			int num2 = 0;
+			base.Invoke("UpdateKDA", 0.8f + UnityEngine.Random.Range(0, 9) * 0.2f);
+			int winKills = 0;
+			int loseKills = 0;
 			if (this.mMinute < 10)
 			{
-				num = this.mKillSet0[UnityEngine.Random.Range(0, this.mKillSet0.Length)];
-				num2 = this.mKillSet0[UnityEngine.Random.Range(0, this.mKillSet0.Length)];
+				winKills = this.mKillSet0[UnityEngine.Random.Range(0, this.mKillSet0.Length)];
+				loseKills = this.mKillSet0[UnityEngine.Random.Range(0, this.mKillSet0.Length)];
 			}
 			else
 			{
-				num = this.mKillSet1[UnityEngine.Random.Range(0, this.mKillSet1.Length)];
-				num2 = this.mKillSet1[UnityEngine.Random.Range(0, this.mKillSet1.Length)];
+				winKills = this.mKillSet1[UnityEngine.Random.Range(0, this.mKillSet1.Length)];
+				loseKills = this.mKillSet1[UnityEngine.Random.Range(0, this.mKillSet1.Length)];
 			}
-			if (num == 0 && num2 == 0)
+			if (winKills == 0 && loseKills == 0)
 			{
 				return;
 			}
 			// After minute 20, half the time the bigger burst goes to the first number, which
 			// helps the winning side late.
-			if (this.mMinute > 20 && UnityEngine.Random.Range(0, 2) == 0 && num < num2)
+			if (this.mMinute > 20 && UnityEngine.Random.Range(0, 2) == 0 && winKills < loseKills)
 			{
-				int num3 = num;
-				num = num2;
-				num2 = num3;
+				int temp = winKills;
+				winKills = loseKills;
+				loseKills = temp;
 			}
 			// The first number goes to the side that wins the match.
 			if (this.mResult[0] == 1)
 			{
-				this.AddScore(num, num2);
+				this.AddScore(winKills, loseKills);
 			}
 			else
 			{
-				this.AddScore(num2, num);
+				this.AddScore(loseKills, winKills);
 			}
 		}
 
@@ -538,36 +531,36 @@ namespace TinyFrameWork
 		{
 			for (int i = 0; i < n; i++)
 			{
-				int num = this.mKillSeed[UnityEngine.Random.Range(0, this.mKillSeed.Length)];
-				num = this.mShuffleKillLeft[num];
-				this.mHeroKDA[num][0]++;
+				int killer = this.mKillSeed[UnityEngine.Random.Range(0, this.mKillSeed.Length)];
+				killer = this.mShuffleKillLeft[killer];
+				this.mHeroKDA[killer][0]++;
 				if (this.mMinute < 9)
 				{
-					int num2 = this.mKillSeed[UnityEngine.Random.Range(0, this.mKillSeed.Length)];
+					int assist = this.mKillSeed[UnityEngine.Random.Range(0, this.mKillSeed.Length)];
 					// Before minute 9 there is at most one assist, drawn by seed without a
 					// shuffle; any draw matching the killer's slot gives no assist.
-					if (num2 != num)
+					if (assist != killer)
 					{
-						this.mHeroKDA[num2][2]++;
+						this.mHeroKDA[assist][2]++;
 					}
 				}
 				else
 				{
-					int num3 = this.mAssitSeed[UnityEngine.Random.Range(0, this.mAssitSeed.Length)];
+					int assistCnt = this.mAssitSeed[UnityEngine.Random.Range(0, this.mAssitSeed.Length)];
 					// From minute 9 on, the number of assists comes from mAssitSeed and the
 					// assisting players are drawn from slots 0 to 4.
-					System.Collections.Generic.List<int> list = GameCommon.RandomList(num3, 0, 5);
-					for (int j = 0; j < list.Count; j++)
+					System.Collections.Generic.List<int> assists = GameCommon.RandomList(assistCnt, 0, 5);
+					for (int j = 0; j < assists.Count; j++)
 					{
-						if (list[j] != num)
+						if (assists[j] != killer)
 						{
-							this.mHeroKDA[list[j]][2]++;
+							this.mHeroKDA[assists[j]][2]++;
 						}
 					}
 				}
-				int num4 = this.mDeadSeed[UnityEngine.Random.Range(0, this.mDeadSeed.Length)];
-				num4 = this.mShuffleDeadRight[num4];
-				this.mHeroKDA[num4 + 5][1]++;
+				int dead = this.mDeadSeed[UnityEngine.Random.Range(0, this.mDeadSeed.Length)];
+				dead = this.mShuffleDeadRight[dead];
+				this.mHeroKDA[dead + 5][1]++;
 			}
 			this.SyncKDAToUI();
 		}
@@ -580,32 +573,32 @@ namespace TinyFrameWork
 		{
 			for (int i = 0; i < n; i++)
 			{
-				int num = this.mKillSeed[UnityEngine.Random.Range(0, this.mKillSeed.Length)];
-				num = this.mShuffleKillRight[num];
-				this.mHeroKDA[num + 5][0]++;
+				int killer = this.mKillSeed[UnityEngine.Random.Range(0, this.mKillSeed.Length)];
+				killer = this.mShuffleKillRight[killer];
+				this.mHeroKDA[killer + 5][0]++;
 				if (this.mMinute < 9)
 				{
-					int num2 = this.mKillSeed[UnityEngine.Random.Range(0, this.mKillSeed.Length)];
-					if (num2 != num)
+					int assist = this.mKillSeed[UnityEngine.Random.Range(0, this.mKillSeed.Length)];
+					if (assist != killer)
 					{
-						this.mHeroKDA[num2 + 5][2]++;
+						this.mHeroKDA[assist + 5][2]++;
 					}
 				}
 				else
 				{
-					int num3 = this.mAssitSeed[UnityEngine.Random.Range(0, this.mAssitSeed.Length)];
-					System.Collections.Generic.List<int> list = GameCommon.RandomList(num3, 0, 5);
-					for (int j = 0; j < list.Count; j++)
+					int assistCnt = this.mAssitSeed[UnityEngine.Random.Range(0, this.mAssitSeed.Length)];
+					System.Collections.Generic.List<int> assists = GameCommon.RandomList(assistCnt, 0, 5);
+					for (int j = 0; j < assists.Count; j++)
 					{
-						if (list[j] != num)
+						if (assists[j] != killer)
 						{
-							this.mHeroKDA[list[j] + 5][2]++;
+							this.mHeroKDA[assists[j] + 5][2]++;
 						}
 					}
 				}
-				int num4 = this.mDeadSeed[UnityEngine.Random.Range(0, this.mDeadSeed.Length)];
-				num4 = this.mShuffleDeadLeft[num4];
-				this.mHeroKDA[num4][1]++;
+				int dead = this.mDeadSeed[UnityEngine.Random.Range(0, this.mDeadSeed.Length)];
+				dead = this.mShuffleDeadLeft[dead];
+				this.mHeroKDA[dead][1]++;
 			}
 			this.SyncKDAToUI();
 		}
@@ -621,10 +614,10 @@ namespace TinyFrameWork
 		public static string FormatKdaString(int[] kda)
 		{
 			// Pads values below 10 with a space so the columns line up, e.g. " 3/12/ 0".
-			string text = (kda[0] <= 9) ? (" " + kda[0]) : (string.Empty + kda[0]);
-			string text2 = (kda[1] <= 9) ? (" " + kda[1]) : (string.Empty + kda[1]);
-			string text3 = (kda[2] <= 9) ? (" " + kda[2]) : (string.Empty + kda[2]);
-			return text + "/" + text2 + "/" + text3;
+			string kills = (kda[0] <= 9) ? (" " + kda[0]) : (string.Empty + kda[0]);
+			string deaths = (kda[1] <= 9) ? (" " + kda[1]) : (string.Empty + kda[1]);
+			string assists = (kda[2] <= 9) ? (" " + kda[2]) : (string.Empty + kda[2]);
+			return kills + "/" + deaths + "/" + assists;
 		}
 
 		private void TickTime()
@@ -640,10 +633,10 @@ namespace TinyFrameWork
 			{
 				return;
 			}
-			string text = (this.mMinute <= 9) ? ("0" + this.mMinute) : this.mMinute.ToString();
-			string text2 = (this.mSecond <= 9) ? ("0" + this.mSecond) : this.mSecond.ToString();
-			this.mTimeLabel[0].text = text;
-			this.mTimeLabel[1].text = text2;
+			string minute = (this.mMinute <= 9) ? ("0" + this.mMinute) : this.mMinute.ToString();
+			string second = (this.mSecond <= 9) ? ("0" + this.mSecond) : this.mSecond.ToString();
+			this.mTimeLabel[0].text = minute;
+			this.mTimeLabel[1].text = second;
 		}
 
 		public void ShowBattleToast(string text = null)
@@ -661,38 +654,38 @@ namespace TinyFrameWork
 				if (!this.mToast[i].activeSelf)
 				{
 					this.mToast[i].SetActive(true);
-					TweenAlpha tweenAlpha = this.mToast[i].AddComponent<TweenAlpha>();
-					tweenAlpha.from = 0f;
-					tweenAlpha.to = 1f;
-					tweenAlpha.duration = 0.8f;
-					tweenAlpha.PlayForward();
-					tweenAlpha.enabled = false;
-					TweenAlpha tweenAlpha2 = this.mToast[i].AddComponent<TweenAlpha>();
-					tweenAlpha2.from = 1f;
-					tweenAlpha2.to = 0f;
-					tweenAlpha2.delay = 2f;
-					tweenAlpha2.duration = 1f;
-					tweenAlpha2.PlayForward();
-					tweenAlpha2.enabled = false;
-					this.mToastTweenAphas[i * 2] = tweenAlpha;
-					this.mToastTweenAphas[i * 2 + 1] = tweenAlpha2;
+					TweenAlpha fadeIn = this.mToast[i].AddComponent<TweenAlpha>();
+					fadeIn.from = 0f;
+					fadeIn.to = 1f;
+					fadeIn.duration = 0.8f;
+					fadeIn.PlayForward();
+					fadeIn.enabled = false;
+					TweenAlpha fadeOut = this.mToast[i].AddComponent<TweenAlpha>();
+					fadeOut.from = 1f;
+					fadeOut.to = 0f;
+					fadeOut.delay = 2f;
+					fadeOut.duration = 1f;
+					fadeOut.PlayForward();
+					fadeOut.enabled = false;
+					this.mToastTweenAphas[i * 2] = fadeIn;
+					this.mToastTweenAphas[i * 2 + 1] = fadeOut;
 				}
 				GameUtility.FindDeepChild<UILabel>(this.mToast[i], "name").text = this.mToastMsgs[i];
-				TweenAlpha tweenAlpha3 = this.mToastTweenAphas[i * 2 + 1];
+				TweenAlpha rowFadeOut = this.mToastTweenAphas[i * 2 + 1];
 				// If the row has faded below 0.8 alpha, it fades back in from its current alpha
 				// instead of jumping.
-				if (tweenAlpha3.value < 0.8f)
+				if (rowFadeOut.value < 0.8f)
 				{
-					TweenAlpha tweenAlpha4 = this.mToastTweenAphas[i * 2];
-					tweenAlpha4.from = tweenAlpha3.value;
-					tweenAlpha4.ResetToBeginning();
-					tweenAlpha4.PlayForward();
+					TweenAlpha rowFadeIn = this.mToastTweenAphas[i * 2];
+					rowFadeIn.from = rowFadeOut.value;
+					rowFadeIn.ResetToBeginning();
+					rowFadeIn.PlayForward();
 				}
-				tweenAlpha3.ResetToBeginning();
+				rowFadeOut.ResetToBeginning();
 				// Resets the fade-out with a 4 s delay, which replaces the 2 s used at creation,
 				// so every new message keeps the row visible longer.
-				tweenAlpha3.delay = 4f;
-				tweenAlpha3.PlayForward();
+				rowFadeOut.delay = 4f;
+				rowFadeOut.PlayForward();
 			}
 		}
 	}
