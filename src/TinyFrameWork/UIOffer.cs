@@ -30,8 +30,8 @@ namespace TinyFrameWork
 			this.teams = Helpers.GetRowKeys(TableManager.Instance.mTeamConfig);
 			this.mTableObj = GameUtility.FindDeepChild(base.gameObject, "content/scrollview/Table").gameObject;
 			this.mItemObj = GameCommon.FindObject(this.mTableObj, "gridItem");
-			UnityEngine.GameObject gameObject = GameUtility.FindDeepChild(base.gameObject, "content/OKBtn").gameObject;
-			UIEventListener.Get(gameObject).onClick = delegate(UnityEngine.GameObject a)
+			UnityEngine.GameObject okBtn = GameUtility.FindDeepChild(base.gameObject, "content/OKBtn").gameObject;
+			UIEventListener.Get(okBtn).onClick = delegate(UnityEngine.GameObject a)
 			{
 				UIManager.GetInstance().HideWindow(this.windowID, null);
 			};
@@ -48,78 +48,78 @@ namespace TinyFrameWork
 				child.gameObject.SetActive(false);
 			}
 			// Draws 10 team ids from 1 to teams.Count; the upper bound passed in is exclusive.
-			System.Collections.Generic.List<int> list = GameCommon.RandomList(10, 1, this.teams.Count + 1);
-			foreach (int current in list)
+			System.Collections.Generic.List<int> teamIds = GameCommon.RandomList(10, 1, this.teams.Count + 1);
+			foreach (int teamId in teamIds)
 			{
 				// A row is named by its team id and built only once, so its pay and bars stay the
 				// same for the rest of the session; only its lock is set again below.
-				UnityEngine.Transform transform = this.mTableObj.transform.Find(current + string.Empty);
-				if (transform == null)
+				UnityEngine.Transform row = this.mTableObj.transform.Find(teamId + string.Empty);
+				if (row == null)
 				{
-					UnityEngine.GameObject gameObject = GameCommon.Instantiate(this.mTableObj, this.mItemObj);
-					gameObject.name = current + string.Empty;
-					transform = gameObject.transform;
-					UILabel component = GameUtility.FindDeepChild<UILabel>(transform.gameObject, "name");
-					UILabel component2 = GameUtility.FindDeepChild<UILabel>(transform.gameObject, "pay");
-					UILabel component3 = GameUtility.FindDeepChild<UILabel>(transform.gameObject, "rank");
-					UILabel component4 = GameUtility.FindDeepChild<UILabel>(transform.gameObject, "no");
-					UnityEngine.GameObject gameObject2 = GameUtility.FindDeepChild(transform.gameObject, "OKBtn").gameObject;
-					UIEventListener.Get(gameObject2).onClick = new UIEventListener.VoidDelegate(this.OnItemClick);
-					component3.text = current + string.Empty;
-					component.text = TableManager.GetTeamName(current);
+					UnityEngine.GameObject rowObj = GameCommon.Instantiate(this.mTableObj, this.mItemObj);
+					rowObj.name = teamId + string.Empty;
+					row = rowObj.transform;
+					UILabel nameLabel = GameUtility.FindDeepChild<UILabel>(row.gameObject, "name");
+					UILabel payLabel = GameUtility.FindDeepChild<UILabel>(row.gameObject, "pay");
+					UILabel rankLabel = GameUtility.FindDeepChild<UILabel>(row.gameObject, "rank");
+					UILabel lockLabel = GameUtility.FindDeepChild<UILabel>(row.gameObject, "no");
+					UnityEngine.GameObject acceptBtn = GameUtility.FindDeepChild(row.gameObject, "OKBtn").gameObject;
+					UIEventListener.Get(acceptBtn).onClick = this.OnItemClick;
+					rankLabel.text = teamId + string.Empty;
+					nameLabel.text = TableManager.GetTeamName(teamId);
 					// Teams numbered below 30 show no pay or accept button until the rank reaches
 					// 5000.
-					if (current < 30 && PlayerData.Instance.tiantiRank < 5000)
+					if (teamId < 30 && PlayerData.Instance.tiantiRank < 5000)
 					{
-						component2.gameObject.SetActive(false);
-						gameObject2.SetActive(false);
-						component4.gameObject.SetActive(true);
+						payLabel.gameObject.SetActive(false);
+						acceptBtn.SetActive(false);
+						lockLabel.gameObject.SetActive(true);
 					}
 					// Pay is 100 × (10..19 + rank × 0.8 / 100). A rank of 3000 gives 100 × (10..19
 					// + 24), i.e. 3400 to 4300.
-					int num = UnityEngine.Random.Range(10, 20) + (int)((float)PlayerData.Instance.tiantiRank * 0.8f) / 100;
-					component2.text = num * 100 + string.Empty;
-					ButtonData btnData = gameObject2.AddComponent<ButtonData>();
-					btnData.dNum = num * 100;
-					btnData.tag = TableManager.GetTeamName(current);
+					int payHundreds = UnityEngine.Random.Range(10, 20) + (int)(PlayerData.Instance.tiantiRank * 0.8f) / 100;
+					payLabel.text = payHundreds * 100 + string.Empty;
+					ButtonData btnData = acceptBtn.AddComponent<ButtonData>();
+					btnData.dNum = payHundreds * 100;
+					btnData.tag = TableManager.GetTeamName(teamId);
 					// Teams are split into ten bands. Lower ids get higher bars: 10 − id / band,
 					// kept between 0 and 10. With 100 teams, id 25 gives 8.
-					int num2 = this.teams.Count / 10;
-					int num3 = UnityEngine.Mathf.Clamp(10 - current / num2, 0, 10);
+					int bandSize = this.teams.Count / 10;
+					int barBase = UnityEngine.Mathf.Clamp(10 - teamId / bandSize, 0, 10);
 					// Each bar is the base value ±1, kept between 0 and 10.
-					int num4 = UnityEngine.Mathf.Clamp(UnityEngine.Random.Range(num3 - 1, num3 + 2), 0, 10);
-					int num5 = UnityEngine.Mathf.Clamp(UnityEngine.Random.Range(num3 - 1, num3 + 2), 0, 10);
+					int bar0 = UnityEngine.Mathf.Clamp(UnityEngine.Random.Range(barBase - 1, barBase + 2), 0, 10);
+					int bar1 = UnityEngine.Mathf.Clamp(UnityEngine.Random.Range(barBase - 1, barBase + 2), 0, 10);
 					for (int i = 0; i < 10; i++)
 					{
-						UISprite uISprite = GameUtility.FindDeepChild<UISprite>(gameObject, "item0/Table/p" + i);
-						if (num4 > i)
+						UISprite block = GameUtility.FindDeepChild<UISprite>(rowObj, "item0/Table/p" + i);
+						if (bar0 > i)
 						{
-							uISprite.color = this.colorGreen;
+							block.color = this.colorGreen;
 						}
 						else
 						{
-							uISprite.color = this.colorGrey;
+							block.color = this.colorGrey;
 						}
 					}
 					for (int j = 0; j < 10; j++)
 					{
-						UISprite uISprite2 = GameUtility.FindDeepChild<UISprite>(gameObject, "item1/Table/p" + j);
-						if (num5 > j)
+						UISprite block = GameUtility.FindDeepChild<UISprite>(rowObj, "item1/Table/p" + j);
+						if (bar1 > j)
 						{
-							uISprite2.color = this.colorBlue;
+							block.color = this.colorBlue;
 						}
 						else
 						{
-							uISprite2.color = this.colorGrey;
+							block.color = this.colorGrey;
 						}
 					}
 				}
 				// A kept row follows the rank of this opening: teams below 30 unlock once it reaches 5000.
-				bool locked = current < 30 && PlayerData.Instance.tiantiRank < 5000;
-				GameUtility.FindDeepChild(transform.gameObject, "pay").gameObject.SetActive(!locked);
-				GameUtility.FindDeepChild(transform.gameObject, "OKBtn").gameObject.SetActive(!locked);
-				GameUtility.FindDeepChild(transform.gameObject, "no").gameObject.SetActive(locked);
-				transform.gameObject.SetActive(true);
+				bool locked = teamId < 30 && PlayerData.Instance.tiantiRank < 5000;
+				GameUtility.FindDeepChild(row.gameObject, "pay").gameObject.SetActive(!locked);
+				GameUtility.FindDeepChild(row.gameObject, "OKBtn").gameObject.SetActive(!locked);
+				GameUtility.FindDeepChild(row.gameObject, "no").gameObject.SetActive(locked);
+				row.gameObject.SetActive(true);
 			}
 			this.mTableObj.GetComponent<UITable>().Reposition();
 			// Rows were just shown, so the table is laid out again now and once more on the next
@@ -130,9 +130,9 @@ namespace TinyFrameWork
 
 		private void OnItemClick(UnityEngine.GameObject go)
 		{
-			ButtonData component = go.GetComponent<ButtonData>();
-			PlayerData.Instance.team = component.tag;
-			PlayerData.Instance.pay = component.dNum;
+			ButtonData btnData = go.GetComponent<ButtonData>();
+			PlayerData.Instance.team = btnData.tag;
+			PlayerData.Instance.pay = btnData.dNum;
 			UIMainMenu.Instance.RefreshInfoUI();
 			UIManager.GetInstance().HideWindow(this.windowID, null);
 		}
