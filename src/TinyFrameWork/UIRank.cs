@@ -63,8 +63,7 @@ namespace TinyFrameWork
 			// the last refresh.
 			if(Mathf.Abs(tNow.Hour - mLastRefreshRankHour) > 0)
 			{
-				System.DateTime tNow2 = System.DateTime.Now;
-				mLastRefreshRankHour = tNow2.Hour;
+				mLastRefreshRankHour = System.DateTime.Now.Hour;
 				mlbTime.text = GetNowTime();
 				PlayerData.Instance.mLastRankTime = mlbTime.text;
 
@@ -133,8 +132,7 @@ namespace TinyFrameWork
 			}else{
 				// When no listed company scores below the player, the rank label comes from
 				// CreateRandomRank instead of the table.
-				int iccc = GameManger.Instance.CreateRandomRank();
-				mlbRank.text = iccc.ToString();
+				mlbRank.text = GameManger.Instance.CreateRandomRank().ToString();
 			}
 			mlbName.text = PlayerData.Instance.name;
 			mlbCash.text = PlayerData.Instance.tiantiRank+"";
@@ -191,8 +189,7 @@ namespace TinyFrameWork
 			// This stops the repeating RandomText. Without it the label would keep changing after
 			// the final rank is set.
 			CancelInvoke();
-			int iccc = GameManger.Instance.CreateRandomRank();
-			mlbRank.text = iccc.ToString();
+			mlbRank.text = GameManger.Instance.CreateRandomRank().ToString();
 			mOkbtn.SetActive(true);
 		}
 
@@ -200,15 +197,13 @@ namespace TinyFrameWork
 		{
 			// The integer overload of Random.Range excludes its upper bound, so values run from
 			// 3000 to 9998.
-			int iccc = Random.Range(3000,9999);
-			mlbRank.text = iccc.ToString();
+			mlbRank.text = Random.Range(3000,9999).ToString();
 		}
 
 		string GetNowTime() {
 			// Parts are not zero-padded, and minutes are always shown as ":00" because refreshes
 			// are tracked per hour.
-			string dateString2 =  System.DateTime.Now.Year + " " + System.DateTime.Now.Month + "/" + System.DateTime.Now.Day + " " + System.DateTime.Now.Hour + ":00";
-			return dateString2;
+			return System.DateTime.Now.Year + " " + System.DateTime.Now.Month + "/" + System.DateTime.Now.Day + " " + System.DateTime.Now.Hour + ":00";
 		}
 	}
 
