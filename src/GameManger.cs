@@ -362,7 +362,7 @@ public class GameManger : MonoBehaviour {
 
 	public float GetBubbleRate(){
 		// Returns 1 up to a ladder score of 2000, then 2000/score. For example, 4000 gives 0.5.
-		float output = 2000f/Mathf.Max(2000f,(float)PlayerData.Instance.tiantiRank);
+		float output = 2000f/Mathf.Max(2000f,PlayerData.Instance.tiantiRank);
 		Debug.Log ("rate = " + output);
 		return output;
 	}

@@ -25,16 +25,16 @@ public class MainProgress : MonoBehaviour {
 
 		// Twelve frames spread over 90% of the duration, so the last frame shows before the tween
 		// ends; 10 seconds gives one frame every 0.75s.
-		InvokeRepeating("ChangeImage",0f,second*0.9f/(float)12);
-		Hashtable mHashTable = new Hashtable();
-		mHashTable.Add ("from", 0);
+		InvokeRepeating("ChangeImage",0f,second*0.9f/12);
+		Hashtable hashTable = new Hashtable();
+		hashTable.Add ("from", 0);
 		// The tween runs to 120 while the label caps at 100, so "100%" holds for the final sixth.
-		mHashTable.Add ("to", 120);
-		mHashTable.Add ("time", second);
-		mHashTable.Add ("onupdate", "ProgressUpdate");
-		mHashTable.Add ("onupdatetarget", gameObject);
-		mHashTable.Add ("oncomplete", "ProgressEnd");
-		iTween.ValueTo (gameObject, mHashTable);
+		hashTable.Add ("to", 120);
+		hashTable.Add ("time", second);
+		hashTable.Add ("onupdate", "ProgressUpdate");
+		hashTable.Add ("onupdatetarget", gameObject);
+		hashTable.Add ("oncomplete", "ProgressEnd");
+		iTween.ValueTo (gameObject, hashTable);
 
 		mSprite.SetActive(true);
 		mLabel.SetActive(true);
