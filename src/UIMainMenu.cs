@@ -535,23 +535,23 @@ public class UIMainMenu : MonoBehaviour
             if (!mToast[i].activeSelf)
             {
                 mToast[i].SetActive(true);
-                TweenAlpha t = mToast[i].AddComponent<TweenAlpha>();
-                t.from = 0;
-                t.to = 1;
-                t.duration = 0.8f;
-                t.PlayForward();
-                t.enabled = false;
+                TweenAlpha fadeIn = mToast[i].AddComponent<TweenAlpha>();
+                fadeIn.from = 0;
+                fadeIn.to = 1;
+                fadeIn.duration = 0.8f;
+                fadeIn.PlayForward();
+                fadeIn.enabled = false;
 
-                TweenAlpha t1 = mToast[i].AddComponent<TweenAlpha>();
-                t1.from = 1;
-                t1.to = 0;
-                t1.delay = 4;
-                t1.duration = 2;
-                t1.PlayForward();
-                t1.enabled = false;
+                TweenAlpha fadeOut = mToast[i].AddComponent<TweenAlpha>();
+                fadeOut.from = 1;
+                fadeOut.to = 0;
+                fadeOut.delay = 4;
+                fadeOut.duration = 2;
+                fadeOut.PlayForward();
+                fadeOut.enabled = false;
 
-                mToastTweenAphas[i * 2] = t;
-                mToastTweenAphas[i * 2 + 1] = t1;
+                mToastTweenAphas[i * 2] = fadeIn;
+                mToastTweenAphas[i * 2 + 1] = fadeOut;
             }
 
             string goldStr = GameCommon.GetGoldString(mToastMsgs[i].gold, false);
@@ -562,22 +562,22 @@ public class UIMainMenu : MonoBehaviour
                 GameUtility.FindDeepChild<UILabel>(mToast[i], "name").text = mToastMsgs[i].text;
             }
 
-            TweenAlpha t3 = mToastTweenAphas[i * 2 + 1];
+            TweenAlpha slotFadeOut = mToastTweenAphas[i * 2 + 1];
 
             // If the slot has already faded below 0.8, the fade-in restarts from the current alpha
             // rather than from 0, which avoids a visible jump.
-            if (t3.value < 0.8f)
+            if (slotFadeOut.value < 0.8f)
             {
-                TweenAlpha t2 = mToastTweenAphas[i * 2];
-                t2.from = t3.value;
-                t2.ResetToBeginning();
-                t2.PlayForward();
+                TweenAlpha slotFadeIn = mToastTweenAphas[i * 2];
+                slotFadeIn.from = slotFadeOut.value;
+                slotFadeIn.ResetToBeginning();
+                slotFadeIn.PlayForward();
             }
 
             // Each new message restarts the hold: 4s visible, then a 2s fade-out.
-            t3.ResetToBeginning();
-            t3.delay = 4;
-            t3.PlayForward();
+            slotFadeOut.ResetToBeginning();
+            slotFadeOut.delay = 4;
+            slotFadeOut.PlayForward();
         }
     }
 

@@ -97,15 +97,15 @@ namespace TinyFrameWork
             
             // The stored day key has no year, so the same month and day in a later year compare
             // equal.
-            string str1 = DateTime.Now.Month + "-" + DateTime.Now.Day;
-            string str2 = UnityEngine.PlayerPrefs.GetString("firstshop",string.Empty);
-            if(string.IsNullOrEmpty(str2) || str2.Equals(str1))
+            string today = DateTime.Now.Month + "-" + DateTime.Now.Day;
+            string firstShopDay = UnityEngine.PlayerPrefs.GetString("firstshop",string.Empty);
+            if(string.IsNullOrEmpty(firstShopDay) || firstShopDay.Equals(today))
             {
                 GameObject goad = GameUtility.FindDeepChild(gameObject,"content/pannel0/ad").gameObject;
                 goad.SetActive(false);
                 // The key is written only on the first visit or again on the same day; the ad
                 // panel shows only on a later day.
-                UnityEngine.PlayerPrefs.SetString("firstshop",str1);
+                UnityEngine.PlayerPrefs.SetString("firstshop",today);
 
 
             }else
